@@ -174,7 +174,8 @@ namespace CStoker
                             tok = "";
                         }
                     }
-                    else
+                    else if (trimmedLine != "")
+                        // a blank line adds no token, since "" marks the end of input
                         tokBuffer.Add(trimmedLine);
                 } // end of if (found endline of comment)
                 else

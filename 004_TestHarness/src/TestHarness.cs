@@ -13,9 +13,9 @@ namespace TestHarness {
      */
     public FileLogger( string outfile ) {
       try {
-        // OpenOrCreate does not truncate, so a shorter run leaves bytes of an earlier, longer run
-        // at the end of the file; FileShare.None makes a second open of the same path throw.
-        fs = File.Open(outfile, FileMode.OpenOrCreate, FileAccess.Write, FileShare.None);
+        // Create starts the file afresh; sharing lets a new logger open a path that an earlier,
+        // not yet collected logger still holds.
+        fs = File.Open(outfile, FileMode.Create, FileAccess.Write, FileShare.ReadWrite);
       } catch( Exception ex ) {
         // On failure fs stays null, so the first write throws a NullReferenceException instead of
         // the constructor failing.
@@ -38,6 +38,7 @@ namespace TestHarness {
       // messages run together.
       byte[] messageBytes = System.Text.Encoding.ASCII.GetBytes(str);
       fs.Write(messageBytes, 0, messageBytes.Length);
+      fs.Flush();
     }
   }
   public class ConsoleLogger : Logger {
@@ -61,9 +62,8 @@ namespace TestHarness {
       memory = new MemoryStream();
     }
 		public virtual void showAll() {
-		  // GetBuffer returns the whole internal array, including unused capacity past Length;
-		  // those trailing zero bytes decode as '\0' characters, which Trim removes.
-		  buffers = memory.GetBuffer();
+		  // ToArray holds only the bytes written, not the stream's unused capacity.
+		  buffers = memory.ToArray();
 		  String str = System.Text.Encoding.ASCII.GetString(buffers);
 		  String strs = str.Trim();
 		  Console.WriteLine(strs);
