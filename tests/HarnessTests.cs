@@ -20,10 +20,15 @@ namespace TestHarness.Tests
       Directory.SetCurrentDirectory(outputDir);
     }
 
+    private static string NewFolder()
+    {
+      return Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString())).FullName;
+    }
+
     // runs action in dir (a new empty folder when null) and returns what it printed
     private static string Run(Action action, string dir = null)
     {
-      dir = dir ?? Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString())).FullName;
+      dir = dir ?? NewFolder();
       TextWriter console = Console.Out;
       StringWriter captured = new StringWriter();
       Console.SetOut(captured);
@@ -81,7 +86,7 @@ namespace TestHarness.Tests
       Assert.Contains("Input data is 1, 2, 3", printed);
       Assert.Equal("this is Test Harness's test function!", File.ReadAllText("testOutput"));
 
-      string dir = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString())).FullName;
+      string dir = NewFolder();
       File.WriteAllText(Path.Combine(dir, "testdata1.xml"), "<data><x>1</x><x>2</x><x>4</x></data>");
       Run(() => passed = new Test().test(), dir);
       Assert.False(passed);
