@@ -143,7 +143,7 @@ namespace TestHarness.Tests
     public void TokerSplitsCommentsAndOperatorsToTheEndOfTheFile()
     {
       string path = Path.GetTempFileName();
-      File.WriteAllText(path, "// a comment line\n/* block\n\n end */ int x = a<=b;\n  y++;\n");
+      File.WriteAllText(path, "// a comment line\n/* block\n\n end */ int x = a<=b;\n  _y++;\n");
       CToker toker = new CToker();
       Assert.True(toker.open(path));
       Assert.Equal("// a comment line", toker.peekNextTok());
@@ -155,7 +155,7 @@ namespace TestHarness.Tests
       while ((tok = toker.getTok()) != "")
         tokens.Add(tok);
       toker.close();
-      Assert.Equal(new[] { "\n", "/* block", "end */", "int", "x", "=", "a", "<", "=", "b", ";", "\n", "y", "+", "+", ";", "\n" }, tokens);
+      Assert.Equal(new[] { "\n", "/* block", "end */", "int", "x", "=", "a", "<", "=", "b", ";", "\n", "_y", "+", "+", ";", "\n" }, tokens);
       Assert.False(new CToker().open(path + ".missing"));
     }
   }

@@ -79,7 +79,8 @@ namespace CStoker
         {
             string word = tok;
             for (int i = 0; i < tok.Length; i++)
-                if (char.IsPunctuation(tok[i]) || char.IsSymbol(tok[i]))
+                // '_' is punctuation to .NET but part of an identifier
+                if ((char.IsPunctuation(tok[i]) && tok[i] != '_') || char.IsSymbol(tok[i]))
                 {
                     // Only runs with i > 0 in practice, because fillBuffer takes the punctuation
                     // branch when the first character is punctuation; "good<>" returns "good" and
@@ -124,7 +125,7 @@ namespace CStoker
                 // gives "a", "<", "=", "b".
                 while (tok.Length > 0)
                 {
-                    if (char.IsPunctuation(tok[0]) || char.IsSymbol(tok[0]))
+                    if ((char.IsPunctuation(tok[0]) && tok[0] != '_') || char.IsSymbol(tok[0]))
                     {
                         // Punctuation and symbols are emitted one character per token, so "<>"
                         // becomes "<" then ">".
