@@ -73,14 +73,19 @@ namespace CStoker
             }
         }
 
+        // punctuation or symbol that ends a word; '_' is punctuation to .NET but part of an identifier
+        private static bool isPunctuation(char c)
+        {
+            return (char.IsPunctuation(c) && c != '_') || char.IsSymbol(c);
+        }
+
         // eats all the ascii characters till a punctuation is found. Eg - good<>, here 'good' will be returned 
         // and tok will contain '<>'
         private string eatAscii(ref string tok)
         {
             string word = tok;
             for (int i = 0; i < tok.Length; i++)
-                // '_' is punctuation to .NET but part of an identifier
-                if ((char.IsPunctuation(tok[i]) && tok[i] != '_') || char.IsSymbol(tok[i]))
+                if (isPunctuation(tok[i]))
                 {
                     // Only runs with i > 0 in practice, because fillBuffer takes the punctuation
                     // branch when the first character is punctuation; "good<>" returns "good" and
@@ -125,7 +130,7 @@ namespace CStoker
                 // gives "a", "<", "=", "b".
                 while (tok.Length > 0)
                 {
-                    if ((char.IsPunctuation(tok[0]) && tok[0] != '_') || char.IsSymbol(tok[0]))
+                    if (isPunctuation(tok[0]))
                     {
                         // Punctuation and symbols are emitted one character per token, so "<>"
                         // becomes "<" then ">".
