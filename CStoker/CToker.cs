@@ -68,7 +68,7 @@ namespace CStoker
             {
                 // On a read error the message is placed in tok but false is returned, so
                 // fillBuffer treats it as end of input.
-                tok = ex.Message.ToString();
+                tok = ex.Message;
                 return false;
             }
         }
@@ -134,14 +134,12 @@ namespace CStoker
                     {
                         // Punctuation and symbols are emitted one character per token, so "<>"
                         // becomes "<" then ">".
-                        string _tok = eatPunctuationChar(ref tok);
-                        this.tokBuffer.Add(_tok);
+                        this.tokBuffer.Add(eatPunctuationChar(ref tok));
                         continue;
                     }
                     else
                     {
-                        string word = eatAscii(ref tok);
-                        this.tokBuffer.Add(word);
+                        this.tokBuffer.Add(eatAscii(ref tok));
                         continue;
                     } // end of if statement
 
@@ -255,8 +253,7 @@ namespace CStoker
                     return "";
 
             // return token (string)
-            string token = (string)tokBuffer[0];
-            return token;
+            return (string)tokBuffer[0];
         }
 
         // push the "previous" token back in the token buffer

@@ -36,7 +36,7 @@ namespace TestHarness {
     public virtual void write( String str ) {
       // ASCII encoding turns every character above 127 into '?', and no newline is added, so
       // messages run together.
-      byte[] messageBytes = System.Text.Encoding.ASCII.GetBytes(str);
+      byte[] messageBytes = Encoding.ASCII.GetBytes(str);
       fs.Write(messageBytes, 0, messageBytes.Length);
       fs.Flush();
     }
@@ -64,12 +64,11 @@ namespace TestHarness {
 		public virtual void showAll() {
 		  // ToArray holds only the bytes written, not the stream's unused capacity.
 		  buffers = memory.ToArray();
-		  String str = System.Text.Encoding.ASCII.GetString(buffers);
-		  String strs = str.Trim();
-		  Console.WriteLine(strs);
+		  String str = Encoding.ASCII.GetString(buffers);
+		  Console.WriteLine(str.Trim());
 		}
 		public virtual void write( String str ) {
-		  Byte[] messageBytes = System.Text.Encoding.ASCII.GetBytes(str);
+		  Byte[] messageBytes = Encoding.ASCII.GetBytes(str);
 		  memory.Write(messageBytes, 0, messageBytes.Length);
 		}
   }
@@ -139,7 +138,7 @@ namespace TestHarness {
       x = int.Parse((string)a1);
       y = int.Parse((string)a2);
       z = int.Parse((string)a3);
-      consoleLogger.write("Input data is " + (string)a1 + ", " + (string)a2 + ", " + (string)a3);
+      consoleLogger.write("Input data is " + a1 + ", " + a2 + ", " + a3);
       if( (x == 1) && (y == 2) && (z == 3) ){
         return true;
       } else {

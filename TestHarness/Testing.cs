@@ -19,7 +19,7 @@ namespace TestHarness
     {
       try
       {
-        System.Windows.Forms.Application.Run(new MainForm());
+        Application.Run(new MainForm());
       }
       catch (Exception ex)
       {
