@@ -161,15 +161,15 @@ namespace CStoker
                 if (getLine(out tok))
                 {
                     String trimmedLine = tok.Trim();
-                    var lastChar = trimmedLine.IndexOf("*/");
-                    if (lastChar >= 0)
+                    var lastCharPosition = trimmedLine.IndexOf("*/");
+                    if (lastCharPosition >= 0)
                     {
                         // Lines of a block comment are stored trimmed, so their indentation is
                         // lost.
-                        tokBuffer.Add(trimmedLine.Substring(0, lastChar + 2));
-                        if (lastChar + 2 < trimmedLine.Length)
+                        tokBuffer.Add(trimmedLine.Substring(0, lastCharPosition + 2));
+                        if (lastCharPosition + 2 < trimmedLine.Length)
                         {
-                            tok = trimmedLine.Substring(lastChar + 2, trimmedLine.Length - lastChar - 2);
+                            tok = trimmedLine.Substring(lastCharPosition + 2, trimmedLine.Length - lastCharPosition - 2);
                             findComment = false;
                         }
                         else
@@ -288,16 +288,16 @@ namespace CStoker
             string msg = "Processing file " + fileName;
             consoleLogger.write(msg);
             consoleLogger.write(new string('-', msg.Length));
-            var tok2 = "";
+            var token = "";
 
             // display all the tokens in the file 
-            while ((tok2 = toker.getTok()) != "")
-                if (tok2 != "\n")
+            while ((token = toker.getTok()) != "")
+                if (token != "\n")
                 {
                     // display on console
-                    consoleLogger.write(tok2);
+                    consoleLogger.write(token);
                     // also write to file
-                    fileLogger.write(tok2 + "\n");
+                    fileLogger.write(token + "\n");
                 }
             // close the file
             toker.close();
